@@ -172,7 +172,7 @@ public class GameController : MonoBehaviour
         {
             case GameState.GAME:
                 {
-                    this.Spinner.spinHandAnimationStop();
+                    ((SpinnerController)this.Spinner).spinHandAnimationStop();
                     break;
                 }
             default:
@@ -187,7 +187,7 @@ public class GameController : MonoBehaviour
             case GameState.GAME:        // -----------------   action
                 {
                     this.Spinner.reloadSpinner(PlayerController.Player.Data.spinnerData, false, false);
-                    this.Spinner.reloadSpinnerValues();
+                    ((SpinnerController)this.Spinner).reloadSpinnerValues();
 
                     this.upgradeBtn.SemiHidden(null);
                     this.spinnerBtn.SemiHidden(null);
@@ -202,7 +202,7 @@ public class GameController : MonoBehaviour
                 }
             case GameState.SPINNING:    // -----------------   spinning
                 {
-                    this.Spinner.spinnerIndicatorShow();
+                    ((SpinnerController)this.Spinner).spinnerIndicatorShow();
 
                     this.upgradeBtn.AlmostHidden(null);
                     this.spinnerBtn.AlmostHidden(null);

@@ -1,10 +1,10 @@
 public enum GameState
 {
     /// <summary>
-    /// GAME is the zero value, so an unset GameState, including the static currentState at startup,
-    /// already reads as GAME.
+    /// GAME is not the zero value, so the static currentState at startup reads as no state yet and
+    /// the first change to GAME sets the game screen up.
     /// </summary>
-    GAME,
+    GAME = 1,
     SPINNING,
     SPINNING_FINISHED,
     MENU_SPINNER,

@@ -196,7 +196,7 @@ public static class GameScene
     /// <summary>A scroll content: child 0 marks the picked part, children 1..count are the parts with their locks.</summary>
     static GameObject Parts(string name, Transform parent, int count, bool epic)
     {
-        RectTransform content = UI(name + "Content", parent, 0, 0, count * 120, 120);
+        RectTransform content = UI(name + "Content", parent, -300, 0, count * 120, 120);
         Picture(name + "Picked", content, "picked", 0, 0, 120, 120);
         string sprite = name.ToLower();
         for (int i = 1; i <= count; i++)

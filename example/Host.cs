@@ -101,7 +101,7 @@ public sealed class Host : IDisposable
         foreach (Rigidbody b in UnityEngine.Object.FindObjectsOfType<Rigidbody>())
             lines[Path(b) + " body"] = "angular velocity " + b.angularVelocity;
         foreach (Renderer r in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.material != null))
-            lines[Path(r) + " material"] = "\"" + r.material.name + "\"" + string.Concat(r.material.floats.Select(f => FormattableString.Invariant($" {f.Key}={f.Value:F3}")));
+            lines[Path(r) + " material"] = "\"" + r.material.name + "\"" + string.Concat(r.material.floats.Select(f => FormattableString.Invariant($" {f.Key}={f.Value + 0f:F3}")));
         return lines;
     }
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
@@ -30,8 +29,10 @@ namespace UnityEngine
             if (enabled) playedAt = Time.now;
         }
 
-        /// <summary>Plays while enabled, looping or until its clip's length has passed.</summary>
-        public bool isPlaying => enabled && clip != null && !double.IsNaN(playedAt) && (loop || Time.now - playedAt < clip.length);
+        /// <summary>Plays, looping or until its clip's length has passed; disabling the source stops it.</summary>
+        public bool isPlaying => clip != null && !double.IsNaN(playedAt) && (loop || Time.now - playedAt < clip.length);
+
+        internal override void OnDisabled() => playedAt = double.NaN;
     }
 
     public class ParticleSystem : Component

@@ -106,7 +106,15 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get => isEnabled;
+            set { isEnabled = value; if (!value) OnDisabled(); }
+        }
+
+        internal virtual void OnDisabled() { }
     }
 
     public class MonoBehaviour : Behaviour

@@ -56,6 +56,9 @@ namespace UnityEngine.UI
             get => position;
             set
             {
+                float view = ((RectTransform)transform).sizeDelta.x;
+                if (content != null)
+                    content.anchoredPosition = new Vector2(-view / 2 - value * Math.Max(0, content.sizeDelta.x - view), content.anchoredPosition.y);
                 if (value == position) return;
                 position = value;
                 onValueChanged.Invoke(new Vector2(value, 0));

@@ -138,11 +138,11 @@ public static class GameScene
         settings.aboutContent = Panel("About", settingsScreen, "A fidget spinner game.", settings.OnReturnToMenuClicked);
 
         // Bars and dialogs over the screens.
-        game.upgradeBtn = Slide(Btn("Upgrades", canvas, game.OnUpgradeScreenClicked, -240, 0, "upgrades").transform, -760, -700, -620, -540, -760);
-        game.spinnerBtn = Slide(Btn("Spinners", canvas, game.OnSpinnerSelectClicked, 0, 0, "spinners").transform, -760, -700, -620, -540, -760);
+        game.upgradeBtn = Slide(Btn("Upgrades", canvas, game.OnUpgradeScreenClicked, -240, 0, "upgrades").transform, -760, -680, -620, -540, -760);
+        game.spinnerBtn = Slide(Btn("Spinners", canvas, game.OnSpinnerSelectClicked, 0, 0, "spinners").transform, -760, -680, -620, -540, -760);
         game.newSpinnerIcon = Picture("NewSpinner", game.spinnerBtn.transform, "new", 40, 40, 40, 40);
         game.newSpinnerIcon.enabled = false;
-        game.settingsBtn = Slide(Btn("Settings", canvas, game.OnSettingsScreenClicked, 240, 0, "settings").transform, -760, -700, -620, -540, -760);
+        game.settingsBtn = Slide(Btn("Settings", canvas, game.OnSettingsScreenClicked, 240, 0, "settings").transform, -760, -680, -620, -540, -760);
         game.coinsHolder = Slide(UI("Coins", canvas, -150, 0, 240, 80), 760, 700, 620, 560, 760);
         Label("Value", game.coinsHolder.transform, "0");
         game.rpmHolder = Slide(UI("RPM", canvas, 150, 0, 240, 80), 760, 700, 620, 560, 760);

@@ -50,6 +50,7 @@ public sealed class Host : IDisposable
                     if (button == null) said.Add("no button " + w[1]);
                     else if (!button.gameObject.activeInHierarchy) said.Add(w[1] + " is inactive");
                     else if (!button.interactable) said.Add(w[1] + " is not interactable");
+                    else if (!Shown(button)) said.Add(w[1] + " is not on the screen");
                     else PlayerLoop.Frame(button.onClick.Invoke);
                     break;
                 case "scroll":

@@ -108,6 +108,7 @@ public class JobTests
         Host host = Scene.Playing(freshHome: false);
         UpgradesController upgrades = GameController.i.upgradesController;
         host.Execute("click Upgrades");
+        host.Execute("wait 1");
         Assert.Equal(GameState.MENU_UPGRADE, GameController.currentState);
         Assert.Equal("canBuy", upgrades.maxSpeedBtn.GetComponent<Image>().sprite.name);
 
@@ -178,6 +179,7 @@ public class JobTests
         Host host = Scene.Playing();
         SettingsController settings = GameController.i.screens[3].GetComponent<SettingsController>();
         host.Execute("click Settings");
+        host.Execute("wait 1");
         host.Execute("click LangRight");
         host.Execute("wait 1");
         Assert.Equal("de", SmartLocalization.LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
@@ -236,11 +238,13 @@ public class JobTests
         Assert.Equal(77, Scene.Data.coins);
         Assert.Equal(2, Scene.Data.spinnerData.mainPartColor);
         host.Execute("click Settings");
+        host.Execute("wait 1");
         host.Execute("click Reset");
         Assert.Equal(0, Scene.Data.coins);
         Assert.Equal(300, Scene.Data.totalSpins);
 
         host.Execute("click Settings");
+        host.Execute("wait 1");
         host.Execute("click SoundsOff");
         Assert.All(PlayerController.Player.soundsGroup.GetComponentsInChildren<AudioSource>(), a => Assert.False(a.enabled));
         host.Execute("click SoundsOn");

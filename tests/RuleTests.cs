@@ -124,6 +124,7 @@ public class RuleTests
         Host host = Scene.Playing();
         Scene.Data.reachedMaxSpeed = 500;
         host.Execute("click Spinners");
+        host.Execute("wait 1");
         host.Execute("click EpicTab");
         host.Execute("wait 1");
         host.Execute("click Epic3");

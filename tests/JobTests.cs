@@ -85,6 +85,7 @@ public class JobTests
 
         host.Execute("click Collect");
         Assert.Equal(spins * 2, Scene.Data.coins);
+        Assert.Equal("canBuy", GameController.i.upgradesController.maxSpeedBtn.GetComponent<Image>().sprite.name);
         host.Execute("wait 2");
         Assert.Equal(GameState.GAME, GameController.currentState);
         Assert.Equal(5, Scene.Spinner.SwipesCountInt);

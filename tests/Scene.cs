@@ -13,6 +13,7 @@ static class Scene
 
     public static Host Game(string lang = "en_US.UTF-8", bool freshHome = true, int width = 1080, int height = 1920)
     {
+        if (freshHome && Home != null) Directory.Delete(Home, true);
         if (freshHome || Home == null) Home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "spinner-tests", Guid.NewGuid().ToString())).FullName;
         Environment.SetEnvironmentVariable("HOME", Home);
         Environment.SetEnvironmentVariable("LANG", lang);

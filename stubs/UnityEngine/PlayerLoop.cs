@@ -158,7 +158,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now, fixedNow;
-        public static float time => (float)now;
         public static float fixedTime => (float)fixedNow;
         public static float deltaTime { get; internal set; } = 1f / 60;
         public static float fixedDeltaTime => 0.02f;

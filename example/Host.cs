@@ -36,14 +36,13 @@ public sealed class Host : IDisposable
                     EventSystem.Drag(points);
                     break;
                 case "key":
-                    Input.SetKey(Enum.Parse<KeyCode>(w[1]), true);
-                    PlayerLoop.Frame();
-                    Input.SetKey(Enum.Parse<KeyCode>(w[1]), false);
-                    break;
                 case "hold":
-                    Input.SetKey(Enum.Parse<KeyCode>(w[1]), true);
-                    PlayerLoop.Run(float.Parse(w[2]));
-                    Input.SetKey(Enum.Parse<KeyCode>(w[1]), false);
+                    KeyCode key = Enum.Parse<KeyCode>(w[1]);
+                    float seconds = w[0] == "key" ? 0 : float.Parse(w[2]);
+                    Input.SetKey(key, true);
+                    if (seconds > 0) PlayerLoop.Run(seconds);
+                    else PlayerLoop.Frame();
+                    Input.SetKey(key, false);
                     break;
                 case "click":
                     Button button = UnityEngine.Object.FindObjectsOfType<Button>(true).FirstOrDefault(b => b.name == w[1]);

@@ -77,13 +77,11 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tween Move(Transform t, float duration, Vector3 end)
+        public static Tween DOLocalMove(this Transform t, Vector3 end, float duration)
         {
             Vector3 start = t.localPosition;
             return new Tween(t, duration, k => t.localPosition = start + (end - start) * k);
         }
-
-        public static Tween DOLocalMove(this Transform t, Vector3 end, float duration) => Move(t, duration, end);
 
         public static Tween DOLocalMoveX(this Transform t, float end, float duration)
         {

@@ -120,7 +120,7 @@ public class GameController : MonoBehaviour
         this.Spinner.spinnerRB.angularVelocity = this.prePauseSpd;
 
         // dimm is disabled only when the tween completes.
-        this.dimm.DOFade(0.72f, 0.15f).OnComplete( () => { this.dimm.enabled = false; } );
+        this.dimm.DOFade(0f, 0.15f).OnComplete( () => { this.dimm.enabled = false; } );
 
         this.exitDialog.Hidden(null);
         GameController.exitDialogVisible = false;

@@ -291,7 +291,7 @@ public class MenuSpinnersController : MonoBehaviour {
 				if (PlayerController.Player.Data.newMainPart) {
 					PlayerController.Player.Data.newMainPart = false;
 					newMainIcon.enabled = false;
-					GameController.i.newSpinnerIcon.enabled = false;
+					GameController.i.newSpinnerIcon.enabled = newMainIcon.enabled || newSecondaryIcon.enabled || newStaticIcon.enabled || newEpicIcon.enabled;
 				}
 				spinnerBigLock.SetActive (false);
 				colorsSlideAnimation.Visible ();
@@ -310,7 +310,7 @@ public class MenuSpinnersController : MonoBehaviour {
 				if (PlayerController.Player.Data.newSecondaryPart) {
 					PlayerController.Player.Data.newSecondaryPart = false;
 					newSecondaryIcon.enabled = false;
-					GameController.i.newSpinnerIcon.enabled = false;
+					GameController.i.newSpinnerIcon.enabled = newMainIcon.enabled || newSecondaryIcon.enabled || newStaticIcon.enabled || newEpicIcon.enabled;
 				}
 				spinnerBigLock.SetActive (false);
 				colorsSlideAnimation.Visible ();
@@ -329,7 +329,7 @@ public class MenuSpinnersController : MonoBehaviour {
 				if (PlayerController.Player.Data.newStaticPart) {
 					PlayerController.Player.Data.newStaticPart = false;
 					newStaticIcon.enabled = false;
-					GameController.i.newSpinnerIcon.enabled = false;
+					GameController.i.newSpinnerIcon.enabled = newMainIcon.enabled || newSecondaryIcon.enabled || newStaticIcon.enabled || newEpicIcon.enabled;
 				}
 				spinnerBigLock.SetActive (false);
 				colorsSlideAnimation.Visible ();
@@ -346,7 +346,7 @@ public class MenuSpinnersController : MonoBehaviour {
 				if (PlayerController.Player.Data.newEpicPart) {
 					PlayerController.Player.Data.newEpicPart = false;
 					newEpicIcon.enabled = false;
-					GameController.i.newSpinnerIcon.enabled = false;
+					GameController.i.newSpinnerIcon.enabled = newMainIcon.enabled || newSecondaryIcon.enabled || newStaticIcon.enabled || newEpicIcon.enabled;
 				}
 				colorsSlideAnimation.Hidden ();
 				colorPickerVisible = true;
@@ -366,6 +366,8 @@ public class MenuSpinnersController : MonoBehaviour {
 			mainContent.SetActive (false);
 			contentObject.SetActive (true);
 			if (previousTabSelection == 3) {
+				// Under the epic index colour selection writes no colour, so each part keeps its own.
+				currentTabSelection = 3;
 				OnStaticPartClicked (1);
 				OnSecondaryPartClicked (1);
 				OnMainPartClicked (1);
@@ -582,11 +584,6 @@ public class MenuSpinnersController : MonoBehaviour {
 					break;
 			}
 
-			if (PlayerController.Player.Data.spinnerData.isEpic && PlayerController.Player.Data.spinnerData.mainRotatingPart == i) {
-				spinnerBigLock.SetActive (!reached);
-				OnEpicPartClicked (i);
-			}
-
 			if (reached) {
 				Debug.Log ("Epic unlock id: " + i);
 				partsCount++;
@@ -597,6 +594,11 @@ public class MenuSpinnersController : MonoBehaviour {
 				part.GetComponent<Image> ().color = new Color (.25f, .25f, .25f, .8f);
 				part.GetChild (0).GetComponent<Image> ().color = new Color (.15f, .15f, .15f, .9f);
 				part.GetChild (1).gameObject.SetActive (true);
+			}
+
+			if (PlayerController.Player.Data.spinnerData.isEpic && PlayerController.Player.Data.spinnerData.mainRotatingPart == i) {
+				spinnerBigLock.SetActive (!reached);
+				OnEpicPartClicked (i);
 			}
 		}
 

@@ -244,7 +244,7 @@ public class PlayerController : MonoBehaviour {
 	public float getPlayerLevelCurrentXP()
 	{
 		int level = (int)getPlayerLevelCurrentValue() - 2;
-		if (level <= 0)
+		if (level < 0)
 		{
 			return 0;
 		}

@@ -53,7 +53,7 @@ public class SpinnerController :SpinnerBasicController {
 		spinsBar.sizeDelta=new Vector2(0f,barSizeY);
 		multiplierText.text="X"+PlayerController.Player.getMultiplicatorCurrentValue();
 		RPM=(int)PlayerController.Player.getMaxSpeedCurrent();
-		swipesCountInt=5;
+		SwipesCountInt=5;
 		spinHandAnimationStart();
 	}
 	/// <summary>
@@ -122,12 +122,11 @@ public class SpinnerController :SpinnerBasicController {
 			PlayerController.Player.Data.reachedMaxSpeed=CurrentRPM;
 		}
 		
-		// Below 2 deg/s the spin is stopped. Clearing slowSpinLock ends the spinCounter loop, and
-		// clearing the handle lets the next swipe start a new counter.
+		// Below 2 deg/s the spin is stopped. Clearing slowSpinLock ends the spinCounter loop, which
+		// clears the handle when it finishes so the next swipe starts a new counter.
 		if(Mathf.Abs(spinnerRB.angularVelocity)<=2f && spinnerRB.IsAwake()){
 			spinnerRB.angularVelocity=0f;
 			slowSpinLock=false;
-			spinCounterCoroutine=null;
 		}
 	}
 	void setCurrentDragValue(){
@@ -164,6 +163,7 @@ public class SpinnerController :SpinnerBasicController {
 			spinsText.text ="SPINS: "+ (int)spinsCount;
 			yield return new WaitForSeconds(0.25f);
 		}
+		spinCounterCoroutine=null;
 
 		GameController.i.changeGameState (GameState.SPINNING_FINISHED);
 		spinnerIndicatorHide();

@@ -66,6 +66,15 @@ public class JobTests
         Assert.InRange(Scene.Data.roundSpins, 26, 100);
         Assert.Equal(Scene.Data.roundSpins, Scene.Data.totalSpins);
         Assert.Equal("Spins: " + Scene.Data.roundSpins, Scene.Spinner.spinsText.text);
+
+        host.Execute("click Collect");
+        host.Execute("wait 2");
+        int total = Scene.Data.totalSpins;
+        host.Execute("key R");
+        while (Scene.Spinner.spinnerRB.angularVelocity != 0) host.Execute("wait 0.02");
+        host.Execute("key R");
+        host.Execute("wait 90");
+        Assert.Equal(total + int.Parse(Scene.Spinner.resultDialog.spinsCount.text), Scene.Data.totalSpins);
     }
 
     [Fact]
@@ -167,6 +176,10 @@ public class JobTests
         Assert.Equal("epic3", GameController.i.spinnerEditor.mainPart.sprite.name);
         Assert.Equal(0.25f, GameController.i.spinnerEditor.mainPart.color.r);
         Assert.False(Scene.Data.spinnerData.isEpic);
+        host.Execute("click MainTab");
+        host.Execute("wait 1");
+        Assert.Equal(2, Scene.Data.spinnerData.mainPartColor);
+        Assert.Equal(1, Scene.Data.spinnerData.secondaryPartColor);
 
         host.Execute("click SpinnersBack");
         host.Execute("wait 1");

@@ -84,7 +84,7 @@ public class GameData
 	/// Values stay within 0-3, the range of EpicType's four members. Entries line up by index with
 	/// epicReachValue; both hold 15.
 	/// </summary>
-	public static int[] epicContitionType = new int[15]
+	public static int[] epicConditionType = new int[15]
 	{
 		1,
 		0,

@@ -148,7 +148,7 @@ public class MenuSpinnersController : MonoBehaviour {
 
 	private void OnEpicPartClicked (int i) {
 		Debug.Log ("Epic clicked " + i);
-		switch ((GameData.EpicType)GameData.epicContitionType[i - 1]) {
+		switch ((GameData.EpicType)GameData.epicConditionType[i - 1]) {
 			case GameData.EpicType.REACHED_RPM:
 				epicUnlockText.text = LanguageManager.Instance.GetTextValue ("reach") + " " + LanguageManager.Instance.GetTextValue ("speed") + " " + GameData.epicReachValue[i - 1];
 				break;
@@ -565,7 +565,7 @@ public class MenuSpinnersController : MonoBehaviour {
 			Transform part = epicContent.transform.GetChild (i);
 			int reachValue = GameData.epicReachValue[i - 1];
 			bool reached = false;
-			switch ((GameData.EpicType)GameData.epicContitionType[i - 1]) {
+			switch ((GameData.EpicType)GameData.epicConditionType[i - 1]) {
 				case GameData.EpicType.REACHED_RPM:
 					if (PlayerController.Player.Data.reachedMaxSpeed >= GameData.epicReachValue[i - 1])
 						reached = true;

@@ -43,7 +43,7 @@ public class SpinnerBasicController : MonoBehaviour {
 	/// Called when need spin spinner.
 	/// </summary>
 	/// <param name="directionParam">Direction to rotate.</param>
-	public virtual void OnSpinClicked(float directionParam = 1f, float sppedCoef = 1f)
+	public virtual void OnSpinClicked(float directionParam = 1f, float speedCoef = 1f)
 	{
 	}
 

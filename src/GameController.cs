@@ -54,7 +54,7 @@ public class GameController : MonoBehaviour
 
         // Aspect relative to 9:16 (0.5625). 1080x1920 gives 1; 1080x2340 gives about 0.82. Only
         // screens wider than 9:16 give more than 1.
-        wAspect = (float)Screen.width / (float)Screen.height / 0.5625f;
+        wAspect = (float)Screen.width / Screen.height / 0.5625f;
     }
 
     void Start()

@@ -563,7 +563,6 @@ public class MenuSpinnersController : MonoBehaviour {
 		for (int i = 1; i < epicContent.transform.childCount; i++) {
 
 			Transform part = epicContent.transform.GetChild (i);
-			int reachValue = GameData.epicReachValue[i - 1];
 			bool reached = false;
 			switch ((GameData.EpicType)GameData.epicConditionType[i - 1]) {
 				case GameData.EpicType.REACHED_RPM:

@@ -109,7 +109,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		Save();
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Application.targetFrameRate = 60;
 	}
 
@@ -187,17 +187,17 @@ public class PlayerController : MonoBehaviour {
 
 	public float getMaxSpeedCurrent()
 	{
-		return 200f + ((float)Data.maxSpeedLevel * 20f);
+		return 200f + (Data.maxSpeedLevel * 20f);
 	}
 
 	public float getMaxSpeedNext()
 	{
-		return 200f + (((float)Data.maxSpeedLevel + 1) * 20f);
+		return 200f + ((Data.maxSpeedLevel + 1) * 20f);
 	}
 
 	public float getMaxSpeedPriceNext()
 	{
-		return Mathf.Pow((float)Data.maxSpeedLevel + 1, 2) * 60f;
+		return Mathf.Pow(Data.maxSpeedLevel + 1, 2) * 60f;
 	}
 
 	public float getLessFrictionCurrentValue()
@@ -212,7 +212,7 @@ public class PlayerController : MonoBehaviour {
 
 	public float getLessFrictionNextPrice()
 	{
-		return Mathf.Pow((float)Data.frictionLevel + 1, 2) * 70f;
+		return Mathf.Pow(Data.frictionLevel + 1, 2) * 70f;
 	}
 
 	public float getPlayerLevelCurrentValue(float currentXp = 0)

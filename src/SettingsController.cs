@@ -95,9 +95,9 @@ public class SettingsController : MonoBehaviour {
 			{
 				setLangByID(currentSpriteID); //change language
 				langSelectLock = false;
-			});;
+			});
 			PlayerController.Save();
-		});;
+		});
 	}
 
 	/// <summary>
@@ -128,9 +128,9 @@ public class SettingsController : MonoBehaviour {
 			{
 				setLangByID(currentSpriteID); //change language
 				langSelectLock = false;
-			});;
+			});
 			PlayerController.Save();
-		});;
+		});
 	}
 
 	/// <summary>

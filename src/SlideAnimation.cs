@@ -43,7 +43,7 @@ public class SlideAnimation : MonoBehaviour {
 			{
 				if (a != null)
 					a();
-			});;
+			});
 		}
 	}
 
@@ -68,7 +68,7 @@ public class SlideAnimation : MonoBehaviour {
 				{
 					if (a != null)
 						a();
-				});;
+				});
 		}
 	}
 
@@ -84,7 +84,7 @@ public class SlideAnimation : MonoBehaviour {
 				{
 					if (a != null)
 						a();
-				});;
+				});
 		}
 		else
 		{
@@ -93,7 +93,7 @@ public class SlideAnimation : MonoBehaviour {
 				{
 					if (a != null)
 						a();
-				});;
+				});
 		}
 	}
 
@@ -109,7 +109,7 @@ public class SlideAnimation : MonoBehaviour {
 				{
 					if (a != null)
 						a();
-				});;
+				});
 		}
 		else
 		{
@@ -118,7 +118,7 @@ public class SlideAnimation : MonoBehaviour {
 				{
 					if (a != null)
 						a();
-				});;
+				});
 		}
 	}
 }

@@ -187,12 +187,12 @@ public class PlayerController : MonoBehaviour {
 
 	public float getMaxSpeedCurrent()
 	{
-		return 200f + (Data.maxSpeedLevel * 20f);
+		return GameData.START_SPEED + (Data.maxSpeedLevel * 20f);
 	}
 
 	public float getMaxSpeedNext()
 	{
-		return 200f + ((Data.maxSpeedLevel + 1) * 20f);
+		return GameData.START_SPEED + ((Data.maxSpeedLevel + 1) * 20f);
 	}
 
 	public float getMaxSpeedPriceNext()
@@ -264,7 +264,7 @@ public class PlayerController : MonoBehaviour {
 
 	public float getMultiplicatorNextSpins()
 	{
-		return getMultiplicatorCurrentValue() * 25f;
+		return getMultiplicatorCurrentValue() * GameData.multiplicator_SpinsStartValue;
 	}
 
 	/// <summary>
